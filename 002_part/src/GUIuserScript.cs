@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Attached as a component only; both Unity callbacks are empty.
+/// </summary>
+public class GUIuserScript : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
