@@ -79,6 +79,15 @@ namespace Britenia
         }
 
         /// <summary>
+        /// The callback gets the placement's ads, through OnFetchAdFinishedListener, on the game
+        /// thread.
+        /// </summary>
+        public void FetchAds(string placementID, Action<Ad[], string> callback)
+        {
+            _adsClass.CallStatic("FetchAds", placementID, new OnFetchAdFinishedListener(callback, placementID));
+        }
+
+        /// <summary>
         /// Defaults to VR display mode.
         /// </summary>
         public void StartAd()

@@ -5,7 +5,7 @@ public class MainMenu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Needs a GameObject named Admob carrying the ad script in the scene, or Start throws.
-		GameObject.Find ("Admob").GetComponent<GoogleMobileAdsDemoScript>().RequestInterstitial ();
+		GameObject.Find ("Admob").GetComponent<AdMobCustom>().LoadAdmobIntertitialAd ();
 	}
 	// Update is called once per frame
 	void Update () {
@@ -20,7 +20,7 @@ public class MainMenu : MonoBehaviour {
 	/// </summary>
 	IEnumerator LoadScene (){
 		yield return new WaitForSeconds (2.0f);
-		GameObject.Find ("Admob").GetComponent<GoogleMobileAdsDemoScript>().ShowInterstitial ();
+		GameObject.Find ("Admob").GetComponent<AdMobCustom>().ShowInterstitial ();
 		yield return new WaitForSeconds (0.50F);
 	}
 }
