@@ -17,7 +17,6 @@ public static class Program
     public static void Main(string[] args)
     {
         EngineHost.Echo = args.Contains("--log");
-        EngineHost.PrefsFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-prefs-" + Guid.NewGuid().ToString("N"));
         EngineHost.Reset(RuntimePlatform.Android);
         Scenes.Register();
         PlayGame();
