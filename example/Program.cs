@@ -17,6 +17,11 @@ public static class Program
     public static void Main(string[] args)
     {
         EngineHost.Echo = args.Contains("--log");
+        string defaultPrefs = EngineHost.PrefsFolder;
+        EngineHost.Reset(RuntimePlatform.Android);
+        FirstLaunch(gamepad: false);
+        FirstLaunch(gamepad: true);
+        EngineHost.PrefsFolder = defaultPrefs;
         EngineHost.Reset(RuntimePlatform.Android);
         Scenes.Register();
         PlayGame();
@@ -25,6 +30,22 @@ public static class Program
         Say($"errors logged: {errors.Count}");
         foreach (var kind in errors.GroupBy(e => e.message.Split('\n')[0]))
             Say($"  {kind.Count()} x {kind.Key}");
+    }
+
+    /// <summary>The menu on a new device, with or without a gamepad plugged in.</summary>
+    static void FirstLaunch(bool gamepad)
+    {
+        EngineHost.PrefsFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-new-device-" + Guid.NewGuid().ToString("N"));
+        EngineHost.Reset();
+        Scenes.Register();
+        if (gamepad)
+            EngineHost.SetJoystickNames("Gamepad");
+        EngineHost.LoadScene(Scenes.Menu);
+        EngineHost.Run(0.6f);
+        var menu = GameObject.FindObjectsOfType<MenuGUIEvents>()[0];
+        Say($"first launch {(gamepad ? "with" : "without")} a gamepad: main menu shown {menu.menu.activeSelf}, " +
+            $"'{(menu.gamepadRecommendedDialog.activeSelf ? "connected" : "disconnected")}' dialog shown, " +
+            $"play with gamepad {PlayerPrefs.GetInt("playwithgamepad")}, status '{menu.gamepadstatusText[0].GetComponent<Text>().text}'");
     }
 
     static void PlayGame()
@@ -39,17 +60,21 @@ public static class Program
         Say($"menu: cash {menu.levelCash.text}, locks open {menu.levelLocks.Count(l => !l.activeSelf)}, " +
             $"gamepad status '{menu.gamepadstatusText[0].GetComponent<Text>().text}', main menu shown {menu.menu.activeSelf}");
         EngineHost.Run(1);
-        Say($"first launch: gamepad dialog shown {menu.gamepadRecommendedDialog2.activeSelf}");
         menu.gamepadRecommendedDialog2.SetActive(false);
         menu.backButton_Click();
 
         menu.playButton_Click();
-        Say($"play tapped: loading shown {menu.loading.activeSelf}");
-        EngineHost.Run(5.2f);
-        Say($"after loading: gamepad dialog {menu.gamepadDlg.activeSelf}, interstitial asked {AdsManager.Instance.Calls.Contains("ShowInterstitail")}");
+        GameObject.FindObjectsOfType<MainMenu>()[0].BtnController("Play");
+        Say($"play tapped: loading shown {menu.loading.activeSelf}, '{menu.loading.GetComponentInChildren<Text>().text}'");
+        EngineHost.Run(2.1f);
+        Say($"interstitials shown by AdMobCustom: {GoogleMobileAds.Api.InterstitialAd.Shows}");
+        EngineHost.Run(3.1f);
+        Say($"after loading: gamepad dialog {menu.gamepadDlg.activeSelf}, AdsManager interstitial asked {AdsManager.Instance.Calls.Contains("ShowInterstitail")}");
         menu.playButton_ClickGpad();
-        menu.levelButton_Click(3);
-        Say($"level 3 chosen: objective dialog {menu.objectiveDialog.activeSelf} (locked)");
+        Say($"level list: locks shown [{string.Join(" ", menu.levelLocks.Select(l => l.activeSelf ? "locked" : "open"))}] from LevelsCleared {PlayerPrefs.GetInt("LevelsCleared")}");
+        int locked = PlayerPrefs.GetInt("LevelsCleared") + 2;
+        menu.levelButton_Click(locked);
+        Say($"level {locked} chosen: objective dialog {menu.objectiveDialog.activeSelf} (locked)");
         menu.levelButton_Click(1);
         EngineHost.Step();
         Say($"level 1 chosen: objective dialog {menu.objectiveDialog.activeSelf}, '{menu.objectiveTxt.text}', reward {menu.objectiveDialog.transform.GetChild(2).GetComponent<Text>().text}");

@@ -139,10 +139,18 @@ public static class Scenes
         events.AddComponent<AdSceneAnimation>();
     }
 
+    /// <summary>The demo walk: the player walks on, facing the target, until skipped.</summary>
     static void BuildDemo()
     {
         Obj("Environment", tag: "hospitalEnv");
         Obj("SkipButton").AddComponent<activeEnv>();
+        var player = Obj("Player", tag: "Player");
+        player.AddComponent<FPSRigidBodyWalker>();
+        var walker = player.AddComponent<MyFpsWalker>();
+        walker.Cam = Obj("Main Camera", player, tag: "MainCamera").transform;
+        walker.Cam.gameObject.AddComponent<Camera>();
+        walker.target = Obj("Target").transform;
+        walker.target.position = new Vector3(10, 0, 10);
     }
 
     // ------------------------------------------------------------------ levels
@@ -232,9 +240,6 @@ public static class Scenes
         lc.guiBar = Obj("guiBar", canvas, false);
         scores.KillStatus = new[] { TextObj("killStatus", canvas) };
         buttons.pauseRect = new[] { new Rect(0.9f, 0, 0.1f, 0.1f), new Rect(0.4f, 0, 0.1f, 0.1f) };
-        buttons.playerUIwalkBtn = Obj("walkButton", canvas);
-        buttons.playerUIwalkBtn.AddComponent<joystickControls>().player = walker;
-
         var stick = Obj("Joystick", canvas);
         lc.joystick = stick;
         Obj("stickBase", stick).AddComponent<SpriteRenderer>();
@@ -245,6 +250,8 @@ public static class Scenes
         joystick.fpsPlayerScript = fpsp;
         var controlsSwitch = Obj("ControlsSwitch", canvas).AddComponent<PlayerControlsSwitch>();
         controlsSwitch.main_menu = lc.canvasGUIbar;
+        buttons.playerUIwalkBtn = Obj("walkButton", canvas);
+        buttons.playerUIwalkBtn.AddComponent<joystickControls>().player = walker;
 
         lc.zombiesObject = Obj("Zombies");
         lc.zombiesObject.AddComponent<ZombiesControlUnit>().MinZombiesCount = 4;

@@ -19,14 +19,16 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public readonly string adUnitId;
-        public int ShowCount { get; private set; }
+        /// <summary>How many interstitials were shown in this run.</summary>
+        public static int Shows { get; private set; }
+        internal static void Reset() => Shows = 0;
 
         public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
         /// <summary>Loads on a later frame, as the real one loads asynchronously.</summary>
         public void LoadAd(AdRequest request) => EngineHost.OnNextFrame(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
 
-        public void Show() => ShowCount++;
+        public void Show() => Shows++;
     }
 }
 

@@ -10,11 +10,16 @@ using Xunit;
 /// <summary>A fresh run of the application on the example's build list, with its own saved prefs.</summary>
 public static class Harness
 {
-    /// <summary>keepPrefs starts the next run on the same device, so it sees what was saved.</summary>
+    /// <summary>
+    /// keepPrefs quits the run before (the engine saves PlayerPrefs on quit) and starts the next
+    /// one on the same device.
+    /// </summary>
     public static void Start(int scene = -1, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool keepPrefs = false)
     {
         EngineHost.Echo = false;
-        if (!keepPrefs)
+        if (keepPrefs)
+            PlayerPrefs.Save();
+        else
             EngineHost.PrefsFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         EngineHost.Reset(platform);
         CharacterDamage.counterzombieDeath = -1;

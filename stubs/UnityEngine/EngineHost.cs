@@ -51,6 +51,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             co.britenia.sdk.BriteniaSDK.Reset();
             AdsManager.Reset();
+            GoogleMobileAds.Api.InterstitialAd.Reset();
         }
 
         public static void AddScene(int index, string name, Action builder) => World.buildList[index] = (name, builder);

@@ -46,7 +46,7 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            World.Scene().SelectMany(g => g.components).OfType<T>().ToArray();
+            World.Scene().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
