@@ -151,6 +151,9 @@ public static class Scenes
         walker.Cam.gameObject.AddComponent<Camera>();
         walker.target = Obj("Target").transform;
         walker.target.position = new Vector3(10, 0, 10);
+        player.AddComponent<gyro>();
+        player.AddComponent<gsensordetection>().text = TextObj("steps");
+        Obj("Countdown").AddComponent<Gamplay>().timetxt = TextObj("time");
     }
 
     // ------------------------------------------------------------------ levels
@@ -227,6 +230,7 @@ public static class Scenes
         lc.fadingObject = Obj("Fade");
         lc.fadingObject.AddComponent<LevelLoadFade>();
         lc.MissionResponse = Obj("MissionResponse", canvas, false);
+        lc.MissionResponse.AddComponent<jerk>().isCamera = false;
         var message = TextObj("message", lc.MissionResponse);
         message.gameObject.AddComponent<AnimationEvent>();
         lc.LoadingNextLevelText = new[] { Obj("loadingNext0", canvas, false), Obj("loadingNext1", canvas, false) };
@@ -238,6 +242,15 @@ public static class Scenes
         lc.camObject = camObject;
         lc.canvasGUIbar = Obj("canvasGUIbar", canvas);
         lc.guiBar = Obj("guiBar", canvas, false);
+        lc.guiBar.AddComponent<LookAtTarget>().target = cam.transform;
+        var follow = canvas.AddComponent<FollowTransformUI>();
+        follow.targetTransform = camObject.transform;
+        var search = Obj("WeaponSearch", canvas);
+        Obj("panel", search, false);
+        search.AddComponent<ForceSearch>();
+        var wall = Obj("Wall", tag: "env");
+        wall.transform.position = new Vector3(8, 0, 0);
+        wall.AddComponent<BoxCollider>();
         scores.KillStatus = new[] { TextObj("killStatus", canvas) };
         buttons.pauseRect = new[] { new Rect(0.9f, 0, 0.1f, 0.1f), new Rect(0.4f, 0, 0.1f, 0.1f) };
         var stick = Obj("Joystick", canvas);
@@ -292,6 +305,9 @@ public static class Scenes
         head.AddComponent<HeadShot>().headshotTex = EngineHost.Asset("HeadshotTex");
         var hide = zombie.AddComponent<hideDeadBody>();
         hide.deadbody = Obj("DeadBody", zombie);
+        var shadow = Obj("Shadow", zombie).AddComponent<pointTheTargetForShadow>();
+        shadow.zombiePosition = zombie.transform;
+        shadow.shadowRotation = fpsp.transform;
         return zombie;
     }
 
@@ -310,6 +326,7 @@ public static class Scenes
         var g = player.AddComponent<GuidelinesArrowsHandling>();
         var arrows = Obj("Arrows");
         g.RoomEnteranceIndicationArrows = Obj("RoomEnterance", arrows);
+        g.RoomEnteranceIndicationArrows.AddComponent<Blink>();
         g.CorridorEnteranceIndicationArrows = Obj("CorridorEnterance", arrows, false);
         g.CorridorToToiletsIndicationArrows = Obj("CorridorToToilets", arrows, false);
         g.ToiletsToCorridorIndicationArrows = Obj("ToiletsToCorridor", arrows, false);
