@@ -18,12 +18,11 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public event EventHandler<EventArgs> OnAdLoaded;
-        public readonly string adUnitId;
         /// <summary>How many interstitials were shown in this run.</summary>
         public static int Shows { get; private set; }
         internal static void Reset() => Shows = 0;
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+        public InterstitialAd(string adUnitId) { }
 
         /// <summary>Loads on a later frame, as the real one loads asynchronously.</summary>
         public void LoadAd(AdRequest request) => EngineHost.OnNextFrame(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));

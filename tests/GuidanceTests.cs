@@ -92,6 +92,7 @@ public class GuidanceTests
         EngineHost.Run(1);
         Assert.True(Shown("thankYouSnd"));
         EngineHost.Run(2);
+        Assert.False(Shown("helpSnd"));
         Assert.False(ZombieAI.iscivilianzombieAttackStart);
         Assert.True(joystickControls.isWalkStatus);
         EngineHost.Step();

@@ -38,6 +38,13 @@ public class LevelTests
         Assert.Equal("01:15", Timer(level));
         Assert.InRange(level.timerSliderObj.GetComponent<Slider>().value, 0.62f, 0.63f);
         Assert.True(level.guiBar.activeSelf);
+
+        // Switching weapons needs more than one owned, checked once a second.
+        var canSwitch = typeof(LevelControl).GetField("canSwitch", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True((bool)canSwitch.GetValue(level));
+        level.playerWeapons.weaponOrder[2].GetComponent<WeaponBehavior>().haveWeapon = false;
+        EngineHost.Run(1);
+        Assert.False((bool)canSwitch.GetValue(level));
     }
 
     [Fact]
@@ -262,6 +269,7 @@ public class LevelTests
         var damage = zombie.GetComponent<CharacterDamage>();
         zombie.SetActive(false);
         damage.hitPoints = 0;
+        ai.activationDistance = 1;
         ai.Reset();
         Assert.True(zombie.activeSelf);
         Assert.Equal(0f, zombie.GetComponent<Animator>().speed);
@@ -269,6 +277,7 @@ public class LevelTests
         Assert.Equal(100, damage.hitPoints);
         Assert.Equal(0.65f, damage.dissolveAmount);
         Assert.Equal(1f, zombie.GetComponent<Animator>().speed);
+        Assert.Equal(0.1f, zombie.GetComponent<Animator>().GetFloat("Walk"));
         Assert.True(ai.amIActive);
     }
 
@@ -373,6 +382,10 @@ public class LevelTests
         Assert.False(AdsManager.Instance.BannerShown);
         Assert.True(level.playDialog.activeSelf);
 
+        level.GameStatusChange(GameStatus.Objective);
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Step();
+        Assert.Equal(GameStatus.Objective, level.gameStatus);
         level.GetComponent<GUIButtonEvents>().NextLevelButtonPressed();
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Step();

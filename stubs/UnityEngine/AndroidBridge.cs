@@ -100,8 +100,7 @@ namespace UnityEngine
     /// <summary>The native side calls the proxy's methods by name through Invoke.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
 
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {

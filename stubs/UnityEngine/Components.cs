@@ -19,16 +19,11 @@ namespace UnityEngine
     {
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -52,7 +47,7 @@ namespace UnityEngine
                 if (t >= 0 && t < best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;
@@ -60,7 +55,7 @@ namespace UnityEngine
     }
 
     [System.Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 
     public class Rigidbody : Component
     {
@@ -82,7 +77,6 @@ namespace UnityEngine
     /// <summary>Plays nothing; it keeps what it was asked to play.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
@@ -121,8 +115,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        public Material(Shader shader) { this.shader = shader; }
-        public Shader shader { get; }
+        public Material(Shader shader) { }
         public Color color = new Color(1, 1, 1, 1);
         public void SetFloat(string name, float value) => _floats[name] = value;
         public float GetFloat(string name) => _floats.TryGetValue(name, out float v) ? v : 0;

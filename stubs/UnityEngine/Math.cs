@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
@@ -47,7 +46,6 @@ namespace UnityEngine
     public struct Vector2
     {
         public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Quaternion
@@ -198,10 +196,6 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static bool operator ==(Color p, Color q) => p.r == q.r && p.g == q.g && p.b == q.b && p.a == q.a;
-        public static bool operator !=(Color p, Color q) => !(p == q);
-        public override bool Equals(object o) => o is Color c && this == c;
-        public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
@@ -213,11 +207,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random _random = new System.Random();
+        static readonly System.Random _random = new System.Random();
         /// <summary>The int form leaves max out.</summary>
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
         /// <summary>The float form takes the bounds in either order.</summary>
         public static float Range(float a, float b) => a + (b - a) * (float)_random.NextDouble();
-        internal static void Seed(int seed) { _random = new System.Random(seed); }
     }
 }

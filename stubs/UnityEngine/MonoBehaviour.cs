@@ -26,7 +26,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { method = methodName, due = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)

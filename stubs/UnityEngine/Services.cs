@@ -68,8 +68,7 @@ namespace UnityEngine
                 _data = new Dictionary<string, object>();
                 if (File.Exists(FilePath))
                     foreach (var e in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
-                        _data[e.Key] = e.Value.ValueKind == JsonValueKind.String ? e.Value.GetString()
-                            : e.Value.TryGetInt32(out int i) && !e.Value.GetRawText().Contains('.') ? i : (object)e.Value.GetSingle();
+                        _data[e.Key] = e.Value.ValueKind == JsonValueKind.String ? e.Value.GetString() : (object)e.Value.GetInt32();
                 return _data;
             }
         }
@@ -78,10 +77,8 @@ namespace UnityEngine
         internal static void Reload() => _data = null;
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Data[key] = value;
-        public static void SetFloat(string key, float value) => Data[key] = value;
         public static void SetString(string key, string value) => Data[key] = value;
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) => Data.Remove(key);
