@@ -22,7 +22,7 @@ public class BriteniaTests
     static Camera[] StartAndroid()
     {
         Harness.Start(platform: RuntimePlatform.Android);
-        foreach (var name in new[] { "<Ads>k__BackingField", "<Analytics>k__BackingField", "_gameThread", "OnInitSuccess" })
+        foreach (var name in new[] { "<Ads>k__BackingField", "<Analytics>k__BackingField", "_gameThread", "OnInitSuccess", "OnInitFailure" })
             typeof(BriteniaSDK).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         typeof(BriteniaSDK).Assembly.GetType("Britenia.BriteniaActivity").GetField("_currentActivity", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         var eyes = new List<Camera>();
@@ -66,8 +66,12 @@ public class BriteniaTests
     public void B1_EmptyAppIdFailsAndOffAndroidNothingHappens()
     {
         StartAndroid();
+        string failure = null;
+        BriteniaSDK.OnInitFailure += e => failure = e;
         BriteniaSDK.Init("");
+        Assert.Null(failure);
         EngineHost.Step();
+        Assert.Equal("Invalid app ID", failure);
         Assert.False(BriteniaSDK.IsInit);
         Assert.Null(BriteniaSDK.Ads);
 

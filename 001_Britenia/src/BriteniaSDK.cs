@@ -12,7 +12,7 @@ namespace Britenia
     public static class BriteniaSDK
     {
         public static event Action OnInitSuccess;
-        private static Action<string> OnInitFailure;
+        public static event Action<string> OnInitFailure;
 
         internal static AndroidJavaClass UnityInterfaceClass { get; private set; }
 
