@@ -132,6 +132,9 @@ public static class Program
     {
         Say("-- Britenia ads on the Android stand-in");
         BriteniaSDK.OnInitSuccess += () => Say("OnInitSuccess");
+        EngineHost.PauseApplication(true);
+        EngineHost.PauseApplication(false);
+        Say($"a pause before init: quit reports {co.britenia.sdk.UnityInterface.QuitReports}");
         BriteniaSDK.Init("Example-App-ID");
         EngineHost.Step();
         Say($"native init with '{co.britenia.sdk.BriteniaSDK.AppId}', IsInit {BriteniaSDK.IsInit}");
@@ -142,13 +145,16 @@ public static class Program
         EngineHost.Step();
         Say($"IsAdReady {ads.IsAdReady}");
         ads.StartAd(EAdDisplayMode.Monoscopic);
-        var fade = Camera.main.GetComponent<Britenia.Utilities.ScreenFade>();
-        EngineHost.Run(0.5f);
-        Say($"fading out: screen fade on the camera {fade != null}");
-        EngineHost.Run(2.5f);
-        Say($"ads shown natively in modes [{string.Join(", ", co.britenia.sdk.UnityInterface.ShownModes)}]");
+        var eyes = GameObject.FindObjectsOfType<Camera>();
+        Say($"StartAd: {eyes.Count(c => c.GetComponent<Britenia.Utilities.ScreenFade>() != null)} of {eyes.Length} camera(s) fading out");
+        while (co.britenia.sdk.UnityInterface.ShownModes.Count == 0)
+            EngineHost.Step();
+        Say($"faded out: native ShowAd in mode {co.britenia.sdk.UnityInterface.ShownModes[0]}, the application paused and resumed; fading back in");
+        EngineHost.Run(1.5f);
         ads.FetchAds("level-end", (found, placement) => Say($"fetch for '{placement}': {found.Length} ad(s)"));
         EngineHost.Run(1);
-        Say($"performance batches submitted: {co.britenia.sdk.UnityInterface.PerformanceData.Count}");
+        Say($"performance batches submitted: {co.britenia.sdk.UnityInterface.PerformanceData.Count} of 60 frame times each; quit reports {co.britenia.sdk.UnityInterface.QuitReports}");
+        EngineHost.PauseApplication(true);
+        Say($"the player leaves the game: quit reports {co.britenia.sdk.UnityInterface.QuitReports}");
     }
 }
