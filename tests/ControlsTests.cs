@@ -6,7 +6,6 @@ public class ControlsTests
     static FPSRigidBodyWalker StartLevel(int scene, params (string key, int value)[] saved)
     {
         Harness.StartWithSaved(scene, saved);
-        LevelControl.instance = null;
         Harness.One<LevelControl>().zombiesObject.SetActive(false);
         EngineHost.Step();
         return GameObject.Find("Player").GetComponent<FPSRigidBodyWalker>();

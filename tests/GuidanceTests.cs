@@ -81,6 +81,7 @@ public class GuidanceTests
         foreach (var zombie in Object.FindObjectsOfType<CharacterDamage>().Where(d => d.iscivilianZombies))
             zombie.GetComponentInChildren<HeadShot>().SendMessage("ApplyDamage", 100f);
         Assert.Equal(3, CharacterDamage.civilianzombiescounter);
+        EngineHost.SetAxis("Vertical", 0);
         EngineHost.Step();
         Assert.True(GameObject.Find("doors_open2").GetComponent<Animator>().GetBool("isdooropen"));
         Assert.True(GameObject.Find("doors_open3").GetComponent<Animator>().GetBool("isDoor3Open"));
