@@ -18,7 +18,6 @@ public static class Program
     {
         EngineHost.Echo = args.Contains("--log");
         string defaultPrefs = EngineHost.PrefsFolder;
-        EngineHost.Reset(RuntimePlatform.Android);
         FirstLaunch(gamepad: false);
         FirstLaunch(gamepad: true);
         EngineHost.PrefsFolder = defaultPrefs;
