@@ -126,7 +126,7 @@ namespace UnityEngine
     {
         Material _material;
         public bool enabled { get; set; } = true;
-        public Material material { get => _material ?? (_material = new Material(null)); set => _material = value; }
+        public Material material => _material ?? (_material = new Material(null));
     }
 
     public class SpriteRenderer : Renderer { }

@@ -359,7 +359,6 @@ namespace UnityEngine
             _ when endOfFrame => false,
             WaitForSeconds _ => Time.time >= co.resumeAt,
             AsyncOperation op => op.isDone,
-            Coroutine other => other.done,
             _ => co.resumeAt < frameCount,
         };
 
