@@ -170,7 +170,7 @@ public static class Scenes
         player.AddComponent<VerticalBob>();
         player.AddComponent<HorizontalBob>();
         player.AddComponent<Rigidbody>();
-        player.AddComponent<CapsuleCollider>();
+        player.AddComponent<CapsuleCollider>().radius = 1; // a body's height: a zombie's ray half a metre up meets it
         player.AddComponent<CheckHitWall>();
         player.AddComponent<AudioSource>();
         var camObject = Obj("CameraRig", player, tag: "TargetCamera");

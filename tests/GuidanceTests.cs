@@ -227,33 +227,35 @@ public class GuidanceTests
     }
 
     [Fact]
-    public void G13_DemoCountsStepsFromAccelerationAndCountsDown()
+    public void G13_DemoCountsStepsFromAccelerationAtAnyFrameLengthAndCountsDown()
     {
-        Harness.Start(Scenes.Demo);
-        EngineHost.Step();
-        var detector = Harness.One<gsensordetection>();
-        var gyroSteps = Harness.One<gyro>();
-        EngineHost.SetAcceleration(new Vector3(0, 1, 0));
-        EngineHost.Run(1, 0.05f);
-        int before = detector.stepDetector(), gyroBefore = gyroSteps.steps;
-        foreach (float y in new[] { 2f, 2f, 1f, 1f, 1f, 1f, 2f, 2f, 1f, 1f, 1f, 1f })
+        // Each sample is held 0.2 s; the counts are the same at 60 and at 25 frames a second.
+        foreach (float frame in new[] { 1 / 60f, 1 / 25f })
         {
-            EngineHost.SetAcceleration(new Vector3(0, y, 0));
-            EngineHost.Step(0.05f);
-        }
-        Assert.Equal(before + 2, detector.stepDetector());
-        Assert.StartsWith($"steps: {before + 2}", GameObject.Find("steps").GetComponent<Text>().text);
-        Assert.Equal(gyroBefore + 2, gyroSteps.steps);
+            Harness.Start(Scenes.Demo);
+            var text = GameObject.Find("steps").GetComponent<Text>();
+            var gyroSteps = Harness.One<gyro>();
+            void Feed(params float[] samples)
+            {
+                foreach (float y in samples)
+                {
+                    EngineHost.SetAcceleration(new Vector3(0, y, 0));
+                    EngineHost.Run(0.2f, frame);
+                }
+            }
+            int Steps() => int.Parse(text.text.Split(' ')[1]);
+            Feed(1, 1, 1, 1, 1);
+            int before = Steps(), gyroBefore = gyroSteps.steps;
+            Feed(3.1f, 1, 1, 3.1f, 1, 1);
+            Assert.Equal(before + 2, Steps());
+            Assert.Equal(gyroBefore + 2, gyroSteps.steps);
 
-        // Small wobbles count nothing.
-        foreach (float y in new[] { 1f, 1.05f, 1f, 1.05f, 1f })
-        {
-            EngineHost.SetAcceleration(new Vector3(0, y, 0));
-            EngineHost.Step(0.05f);
+            // Small wobbles count nothing.
+            Feed(1, 1.05f, 1, 1.05f, 1);
+            Assert.Equal(before + 2, Steps());
+            Assert.Equal(gyroBefore + 2, gyroSteps.steps);
         }
-        Assert.Equal(gyroBefore + 2, gyroSteps.steps);
-
-        EngineHost.Run(58);
+        EngineHost.Run(56);
         Assert.Equal(1, PlayerPrefs.GetInt("isGameOver"));
     }
 

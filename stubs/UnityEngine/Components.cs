@@ -178,7 +178,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.AI
 {
-    /// <summary>Moves straight to its destination at speed, on scaled time, unless stopped.</summary>
+    /// <summary>Moves straight to its destination at speed, on scaled time, unless stopped, and rests within stoppingDistance.</summary>
     public class NavMeshAgent : Behaviour
     {
         Vector3? _destination;
@@ -196,8 +196,8 @@ namespace UnityEngine.AI
         {
             if (_stopped || _destination is not Vector3 d || remainingDistance <= stoppingDistance)
                 return;
-            var target = d + (transform.position - d).normalized * stoppingDistance;
-            transform.position = Vector3.MoveTowards(transform.position, target, speed * seconds);
+            // Comes to rest at or within stoppingDistance: the last step may end inside it.
+            transform.position = Vector3.MoveTowards(transform.position, d, System.Math.Min(speed * seconds, remainingDistance - stoppingDistance + 1e-3f));
         }
     }
 }

@@ -14,7 +14,9 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        static float _fixedDeltaTime = 0.02f;
+        /// <summary>As in the engine, no less than 0.0001.</summary>
+        public static float fixedDeltaTime { get => _fixedDeltaTime; set => _fixedDeltaTime = System.Math.Max(value, 0.0001f); }
     }
 
     public enum RuntimePlatform { LinuxPlayer, Android }

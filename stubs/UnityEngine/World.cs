@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<(AsyncOperation op, int scene, string path)> loads = new List<(AsyncOperation, int, string)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static int? pendingLoad;
+        static float fixedTime;
 
         internal static void Clear()
         {
@@ -36,6 +37,7 @@ namespace UnityEngine
             nextFrame.Clear();
             touching.Clear();
             pendingLoad = null;
+            fixedTime = 0;
             deferred = null;
             paused = MakingAssets = false;
             frameCount = 0;
@@ -422,7 +424,14 @@ namespace UnityEngine
                     mb.started = true;
                     Call(mb, "Start");
                 }
-            Send("FixedUpdate");
+            // FixedUpdate runs once for each fixedDeltaTime of game time that has gone by.
+            float frameDelta = Time.deltaTime;
+            for (fixedTime += frameDelta; fixedTime >= Time.fixedDeltaTime - 1e-6f; fixedTime -= Time.fixedDeltaTime)
+            {
+                Time.deltaTime = Time.fixedDeltaTime;
+                Send("FixedUpdate");
+            }
+            Time.deltaTime = frameDelta;
             Simulate();
             Send("Update");
             RunInvokes();
