@@ -12,6 +12,14 @@ public static class Program
 {
     static void Say(string line) => Console.WriteLine(line);
 
+    /// <summary>Fires as the weapon does: along the camera's line to the point, ApplyDamage to the collider it meets.</summary>
+    public static void ShootAt(Vector3 point, float damage = 60)
+    {
+        var from = Camera.main.transform.position;
+        if (Physics.Raycast(from, point - from, out var hit))
+            hit.collider.gameObject.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
+    }
+
     static string Scene() => $"scene {Application.loadedLevel} '{Application.loadedLevelName}'";
 
     public static void Main(string[] args)
@@ -87,7 +95,7 @@ public static class Program
 
         EngineHost.Step();
         var level = LevelControl.instance;
-        Say($"level starts: {level.gameStatus}, objective shown {level.missionObjectives[0].activeSelf}");
+        Say($"level starts: {level.gameStatus}, objective shown {level.missionObjectives[0].activeSelf}, the splash's KeptAcrossScenes still here {GameObject.Find("KeptAcrossScenes") != null}");
         EngineHost.Run(2.5f);
         Say($"after 2.5 s: objective shown {level.missionObjectives[0].activeSelf}, timer '{level.timerSliderObj.GetComponentInChildren<Text>().text}'");
         var zombies = GameObject.FindObjectsOfType<ZombieAI>().Where(z => z.gameObject.activeInHierarchy).ToList();
@@ -96,14 +104,13 @@ public static class Program
             var zombie = zombies[i].gameObject;
             if (i % 2 == 0)
             {
-                var head = zombie.GetComponentInChildren<BoxCollider>();
-                head.gameObject.SendMessageUpwards("ApplyDamage", 60f, SendMessageOptions.DontRequireReceiver);
+                ShootAt(zombie.transform.position + Vector3.up * 1.6f);
                 Say($"{zombie.name} shot in the head");
             }
             else
             {
                 for (int shot = 0; shot < 2; shot++)
-                    zombie.GetComponent<CapsuleCollider>().gameObject.SendMessageUpwards("ApplyDamage", 60f, SendMessageOptions.DontRequireReceiver);
+                    ShootAt(zombie.transform.position);
                 Say($"{zombie.name} shot twice in the body");
             }
             EngineHost.Run(0.5f);
@@ -111,7 +118,7 @@ public static class Program
         var scores = level.GetComponent<GameScores>();
         Say($"kills {scores.kills}, headshots {scores.headshots}, status '{scores.KillStatus[0].text}', player hit points {level.fpsp.hitPoints}");
         EngineHost.Run(10);
-        Say($"zombies left in the scene: {GameObject.FindObjectsOfType<ZombieAI>().Length}");
+        Say($"zombies back in the horde, brought back by ZombiesControlUnit: {GameObject.FindObjectsOfType<ZombieAI>().Count(z => z.GetComponent<CharacterDamage>().hitPoints > 0)}");
         while (level.gameStatus != GameStatus.Clear)
             EngineHost.Step();
         Say($"time is up: {level.gameStatus}, timer '{level.timerSliderObj.GetComponentInChildren<Text>().text}'");

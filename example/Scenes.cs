@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const int Splash = 0, Menu = 1, Level1 = 2, Level3 = 4, Level5 = 6, LastLevel = 7, AdScene = 8, Demo = 9;
+    public const int Splash = 0, Menu = 1, Level1 = 2, Level2 = 3, Level3 = 4, Level4 = 5, Level5 = 6, LastLevel = 7, AdScene = 8, Demo = 9;
     public static readonly string[] Names = { "splash", "menu", "level1New", "level2new", "level3new", "level4new", "level5new", "level6new", "AdScene", "Demo" };
 
     /// <summary>Registers every scene of the build list with the engine.</summary>
@@ -53,6 +53,46 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>
+    /// Plays an animation clip's events, as the engine does from the clip: while the object's
+    /// Animator (if it has one) is enabled, and the named parameter is on where one is named, the
+    /// clip's time runs at the animator's speed and each event's method is sent at its time. A
+    /// clip that stops playing starts over; a looping one starts over at its end.
+    /// </summary>
+    public class ClipEvents : MonoBehaviour
+    {
+        public float length;
+        public bool loop;
+        public string whileParameter;
+        public (float time, string method)[] events;
+        float _time;
+
+        void Update()
+        {
+            var animator = GetComponent<Animator>();
+            if (animator != null && (!animator.enabled || whileParameter != null && animator.GetFloat(whileParameter) < 0.2f))
+            {
+                _time = 0;
+                return;
+            }
+            float from = _time;
+            _time += Time.deltaTime * (animator != null ? animator.speed : 1);
+            foreach (var e in events)
+                if (e.time > from && e.time <= _time)
+                    SendMessage(e.method);
+            if (loop && _time >= length)
+                _time -= length;
+        }
+    }
+
+    static ClipEvents Clip(GameObject go, float length, params (float, string)[] events)
+    {
+        var clip = go.AddComponent<ClipEvents>();
+        clip.length = length;
+        clip.events = events;
+        return clip;
+    }
+
     static void Music()
     {
         var music = Obj("Music");
@@ -66,6 +106,7 @@ public static class Scenes
     static void BuildSplash()
     {
         Obj("SplashManager").AddComponent<SplashManager>().levelIndex = Menu;
+        Obj("KeptAcrossScenes").AddComponent<DontDestroyOnload>();
     }
 
     /// <summary>The menu's objects, by the names of MenuGUIEvents' fields.</summary>
@@ -124,19 +165,11 @@ public static class Scenes
         return ui;
     }
 
-    /// <summary>Plays the ad scene's animation: after it, the event calls the level's loadLevel.</summary>
-    public class AdSceneAnimation : MonoBehaviour
-    {
-        public float length = 2;
-        void Start() { Invoke("Ended", length); }
-        void Ended() { SendMessage("loadLevel"); }
-    }
-
     static void BuildAdScene()
     {
         var events = Obj("AdSceneEvents");
         events.AddComponent<LevelControl>().enabled = false;
-        events.AddComponent<AdSceneAnimation>();
+        Clip(events, 2, (2f, "loadLevel"));
     }
 
     /// <summary>The demo walk: the player walks on, facing the target, until skipped.</summary>
@@ -177,6 +210,7 @@ public static class Scenes
         camObject.AddComponent<SmoothMouseLook>();
         camObject.AddComponent<GyroController>();
         camObject.AddComponent<Animator>().enabled = false;
+        Clip(camObject, 2, (2f, "Ended"));
         camObject.AddComponent<jerk>();
         var cam = Obj("Main Camera", camObject, tag: "MainCamera");
         cam.AddComponent<MotionBlur>().enabled = false;
@@ -186,7 +220,7 @@ public static class Scenes
         camObject.AddComponent<PlayerDeathAnimation>();
         var weapons = Obj("FPS Weapons", player, tag: "gun");
         var pw = weapons.AddComponent<PlayerWeapons>();
-        string[] names = { "Pistol", "Knife", "AK-47" };
+        string[] names = index == LastLevel ? new[] { "Pistol", "Knife", "AK-47", "Sniper" } : new[] { "Pistol", "Knife", "AK-47" };
         pw.weaponOrder = new GameObject[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
@@ -233,6 +267,8 @@ public static class Scenes
         lc.MissionResponse.AddComponent<jerk>().isCamera = false;
         var message = TextObj("message", lc.MissionResponse);
         message.gameObject.AddComponent<AnimationEvent>();
+        message.gameObject.AddComponent<Animator>();
+        Clip(message.gameObject, 3, (0.2f, "WellDoneStart"), (1.4f, "WellDoneStart"), (1.4f, "addJerkToParent"), (2.6f, "WellDoneStart"));
         lc.LoadingNextLevelText = new[] { Obj("loadingNext0", canvas, false), Obj("loadingNext1", canvas, false) };
         lc.restartingLevelTxt = new[] { Obj("restarting0", canvas, false), Obj("restarting1", canvas, false) };
         lc.missionObjectives = new[] { Obj("objective0", canvas, false), Obj("objective1", canvas, false) };
@@ -242,6 +278,7 @@ public static class Scenes
         lc.camObject = camObject;
         lc.canvasGUIbar = Obj("canvasGUIbar", canvas);
         lc.guiBar = Obj("guiBar", canvas, false);
+        lc.guiBar.transform.localPosition = new Vector3(0, 0, 2);
         lc.guiBar.AddComponent<LookAtTarget>().target = cam.transform;
         var follow = canvas.AddComponent<FollowTransformUI>();
         follow.targetTransform = camObject.transform;
@@ -266,10 +303,49 @@ public static class Scenes
         buttons.playerUIwalkBtn = Obj("walkButton", canvas);
         buttons.playerUIwalkBtn.AddComponent<joystickControls>().player = walker;
 
+        if (index == Level1)
+            player.AddComponent<InfiniteHealth>();
+        if (index == Level2)
+            scores.KillLimit = 10;
+        else if (index == LastLevel)
+        {
+            scores.headshotLimit = 3;
+            scores.gunLimit = 3;
+        }
+
+        // The horde: two reserve zombies far off and inactive, first in the unit's list, and four near.
         lc.zombiesObject = Obj("Zombies");
-        lc.zombiesObject.AddComponent<ZombiesControlUnit>().MinZombiesCount = 4;
+        lc.zombiesObject.AddComponent<ZombiesControlUnit>().MinZombiesCount = 6;
+        for (int i = 0; i < 2; i++)
+            Zombie("ReserveZombie" + i, lc.zombiesObject, new Vector3(-30 + 60 * i, 0, 120), fpsp).SetActive(false);
+        var zombies = new ZombieAI[4];
         for (int i = 0; i < 4; i++)
-            Zombie("Zombie" + i, lc.zombiesObject, new Vector3(-6 + 4 * i, 0, 12), fpsp);
+            zombies[i] = Zombie("Zombie" + i, lc.zombiesObject, new Vector3(-6 + 4 * i, 0, 12), fpsp).GetComponent<ZombieAI>();
+        if (index == Level4)
+        {
+            player.transform.position = new Vector3(3, 0, 5);
+            zombies[1].isCrawler = true;
+            var attack = Clip(zombies[1].gameObject, 1, (0.5f, "crawlerzombieattack"));
+            attack.whileParameter = "Attack";
+            attack.loop = true;
+            zombies[2].isGroundLayingZombie = true;
+            zombies[2].GetComponent<Animator>().enabled = false;
+            zombies[2].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+            zombies[3].isDeadBodyZombie = true;
+            zombies[3].gameObject.AddComponent<Rigidbody>();
+            zombies[2].activationDistance = zombies[3].activationDistance = 5;
+        }
+        if (index == Level2)
+        {
+            // Each kill releases the waiting zombie of its count: one for each kill of the goal.
+            var waves = Obj("ZombieWaves").AddComponent<ZombiesActivation>();
+            waves.zombiesToBeActivated = new GameObject[scores.KillLimit];
+            for (int i = 0; i < scores.KillLimit; i++)
+            {
+                waves.zombiesToBeActivated[i] = Zombie("WaveZombie" + i, waves.gameObject, new Vector3(-9 + 2 * i, 0, 30), fpsp);
+                waves.zombiesToBeActivated[i].SetActive(false);
+            }
+        }
 
         if (index == Level1)
             GuidanceLevel1(player);
@@ -283,7 +359,6 @@ public static class Scenes
     public static GameObject Zombie(string name, GameObject parent, Vector3 position, FPSPlayer fpsp, bool civilian = false)
     {
         var zombie = Obj(name, parent, tag: "Zombies");
-        zombie.transform.position = position;
         zombie.AddComponent<Animator>();
         zombie.AddComponent<AudioSource>();
         zombie.AddComponent<CapsuleCollider>();
@@ -308,6 +383,7 @@ public static class Scenes
         var shadow = Obj("Shadow", zombie).AddComponent<pointTheTargetForShadow>();
         shadow.zombiePosition = zombie.transform;
         shadow.shadowRotation = fpsp.transform;
+        zombie.transform.position = position; // its parts move with it: the head 1.6 above its root
         return zombie;
     }
 

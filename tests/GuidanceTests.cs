@@ -78,8 +78,12 @@ public class GuidanceTests
         EngineHost.Run(0.1f);
         Assert.True(ZombieAI.iscivilianzombieAttackStart);
         Assert.Equal(0, player.GetComponent<FPSRigidBodyWalker>().inputY);
-        foreach (var zombie in Object.FindObjectsOfType<CharacterDamage>().Where(d => d.iscivilianZombies))
-            zombie.GetComponentInChildren<HeadShot>().SendMessage("ApplyDamage", 100f);
+        foreach (var zombie in Object.FindObjectsOfType<CharacterDamage>().Where(d => d.iscivilianZombies)
+                     .OrderBy(d => Vector3.Distance(d.transform.position, player.transform.position)).ToList())
+        {
+            Harness.ShootHead(zombie.gameObject);
+            EngineHost.Step();
+        }
         Assert.Equal(3, CharacterDamage.civilianzombiescounter);
         EngineHost.SetAxis("Vertical", 0);
         EngineHost.Step();
@@ -171,22 +175,27 @@ public class GuidanceTests
         Assert.False(panel.activeSelf);
         Assert.Equal(GameStatus.Resume, level.gameStatus);
 
+        // The mission message's clip steps its texts and shakes the camera with its stamp.
         var message = level.MissionResponse.transform.GetChild(0).GetComponent<Text>();
-        level.GetComponent<GUIButtonEvents>().NextLevelButtonPressed();
-        EngineHost.Step();
-        var texts = Enumerable.Range(0, 3).Select(_ => { message.SendMessage("WellDoneStart"); return message.text; });
-        Assert.Equal(new[] { "Well Done!", "Mission Complete!", "" }, texts.ToArray());
-        level.GameStatusChange(GameStatus.Failed);
-        texts = Enumerable.Range(0, 3).Select(_ => { message.SendMessage("WellDoneStart"); return message.text; });
-        Assert.Equal(new[] { "You Died!", "Mission Failed!", "" }, texts.ToArray());
-
-        message.GetComponent<AnimationEvent>().addJerkToParent();
         var camera = GameObject.FindWithTag("TargetCamera").transform;
-        EngineHost.Step();
+        level.GetComponent<GUIButtonEvents>().NextLevelButtonPressed();
+        EngineHost.Run(0.3f);
+        Assert.Equal("Well Done!", message.text);
+        EngineHost.Run(1.2f);
+        Assert.Equal("Mission Complete!", message.text);
         Assert.NotEqual(0, camera.localRotation.z, 3);
-        EngineHost.Run(1);
+        EngineHost.Run(1.2f);
+        Assert.Equal("", message.text);
         Assert.Equal(Quaternion.identity, camera.rotation);
 
+        Harness.Start(Scenes.Level1);
+        EngineHost.Step();
+        message = LevelControl.instance.MissionResponse.transform.GetChild(0).GetComponent<Text>();
+        LevelControl.instance.GameStatusChange(GameStatus.Failed);
+        EngineHost.Run(0.3f);
+        Assert.Equal("You Died!", message.text);
+        EngineHost.Run(1.2f);
+        Assert.Equal("Mission Failed!", message.text);
     }
 
     [Fact]
@@ -220,7 +229,7 @@ public class GuidanceTests
         Assert.True(canvas.eulerAngles.y > 10);
 
         var bar = GameObject.Find("guiBar").transform;
-        Assert.Equal(0, bar.rotation.z, 4);
+        Assert.True(Quaternion.Angle(bar.rotation, Quaternion.LookRotation(Camera.main.transform.position - bar.position)) < 1);
         var shadow = GameObject.Find("Shadow");
         Assert.Equal(shadow.transform.parent.position.x, shadow.transform.position.x, 3);
         Assert.Equal(755, Camera.main.farClipPlane);
@@ -260,14 +269,17 @@ public class GuidanceTests
     }
 
     [Fact]
-    public void G13_DontDestroyOnloadKeepsAnObjectAcrossLoads()
+    public void G13_DontDestroyOnloadKeepsTheSplashObjectInTheMenuAndALevel()
     {
-        Harness.Start(Scenes.Menu);
-        EngineHost.Build(() => Scenes.Obj("Keeper").AddComponent<DontDestroyOnload>());
-        Application.LoadLevel(Scenes.Demo);
+        Harness.Start(Scenes.Splash);
+        EngineHost.Run(2.5f);
+        Assert.Equal("menu", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("KeptAcrossScenes"));
+        Assert.Null(GameObject.Find("SplashManager"));
+        Application.LoadLevel(Scenes.Level1);
         EngineHost.Step();
-        Assert.Equal("Demo", Application.loadedLevelName);
-        Assert.NotNull(GameObject.Find("Keeper"));
+        Assert.Equal("level1New", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("KeptAcrossScenes"));
         Assert.NotNull(GameObject.Find("Admob"));
         Assert.Null(GameObject.Find("MenuEvents"));
     }

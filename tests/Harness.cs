@@ -36,6 +36,9 @@ public static class Harness
 
     public static bool Logged(string level, string text) => EngineHost.Log.Any(e => e.level == level && e.message.Contains(text));
 
+    /// <summary>A shot at the zombie's head, 1.6 above its root, as the weapon fires it.</summary>
+    public static void ShootHead(GameObject zombie, float damage = 60) => Program.ShootAt(zombie.transform.position + Vector3.up * 1.6f, damage);
+
     /// <summary>A device whose earlier runs saved these ints, starting at the scene.</summary>
     public static void StartWithSaved(int scene, params (string key, int value)[] values)
     {

@@ -21,7 +21,7 @@ public class LevelTests
     static string[] DialogTexts(GameObject dialog) => Enumerable.Range(0, 3).Select(i => dialog.transform.GetChild(0).GetChild(i).GetComponent<Text>().text).ToArray();
     static GameObject Zombie(int i) => GameObject.Find("Zombie" + i);
     static void Shoot(GameObject part, float damage = 60) => part.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
-    static void ShootHead(GameObject zombie) => Shoot(zombie.GetComponentInChildren<BoxCollider>().gameObject);
+    static void ShootHead(GameObject zombie) => Harness.ShootHead(zombie);
 
     [Fact]
     public void G1_LevelStartsPlayingWithTheObjectiveAndCountsDownInMinutesAndSeconds()
@@ -147,48 +147,43 @@ public class LevelTests
     }
 
     [Fact]
-    public void G2_KillGoalCountsOnlyTheRequiredWeapon()
+    public void G2_KillGoalCountsKillsAgainstItsLimitWithoutEndingTheLevel()
     {
-        Harness.Start(Scenes.Level1);
+        Harness.Start(Scenes.Level2);
         var scores = Harness.One<GameScores>();
-        scores.KillLimit = 3;
         EngineHost.Step();
-        Assert.Equal("0 / 3 Kills", scores.KillStatus[0].text);
-        scores.gunLimit = 2;
+        Assert.Equal("0 / 10 Kills", scores.KillStatus[0].text);
         Shoot(Zombie(0), 200);
         EngineHost.Step();
-        Assert.Equal(0, scores.kills);
-        Assert.Equal("0 / 3 Kills", scores.KillStatus[0].text);
-        var weapons = GameObject.Find("FPS Weapons").GetComponent<PlayerWeapons>();
-        weapons.StartCoroutine(weapons.SelectWeapon(2));
-        Shoot(Zombie(1), 200);
-        EngineHost.Step();
-        Assert.Equal("1 / 3 Kills", scores.KillStatus[0].text);
+        Assert.Equal("1 / 10 Kills", scores.KillStatus[0].text);
         Assert.Equal(GameStatus.Playing, LevelControl.instance.gameStatus);
     }
 
     [Fact]
-    public void G2_HeadshotGoalWithItsWeaponClearsTheLevel()
+    public void G2_HeadshotGoalWithItsWeaponClearsTheLevelAndOtherWeaponsScoreNothing()
     {
-        Harness.Start(Scenes.Level1);
+        Harness.Start(Scenes.LastLevel);
         var scores = Harness.One<GameScores>();
-        scores.headshotLimit = 2;
-        scores.gunLimit = 2;
         EngineHost.Step();
-        Assert.Equal("0 / 2 Headshots (AK-47)", scores.KillStatus[0].text);
+        Assert.Equal("0 / 3 Headshots (Sniper)", scores.KillStatus[0].text);
         ShootHead(Zombie(0));
         Assert.Equal(0, scores.headshots);
+        Assert.Equal(0, scores.kills);
         var weapons = GameObject.Find("FPS Weapons").GetComponent<PlayerWeapons>();
-        weapons.StartCoroutine(weapons.SelectWeapon(2));
+        weapons.StartCoroutine(weapons.SelectWeapon(3));
         ShootHead(Zombie(1));
-        Assert.Equal(GameStatus.Playing, LevelControl.instance.gameStatus);
         ShootHead(Zombie(2));
+        Assert.Equal(GameStatus.Playing, LevelControl.instance.gameStatus);
+        ShootHead(Zombie(3));
+        Assert.Equal(3, scores.headshots);
+        Assert.Equal(3, scores.kills);
+        Assert.False(LevelControl.instance.zombiesObject.activeSelf);
+        EngineHost.Run(3.1f);
         Assert.Equal(GameStatus.Clear, LevelControl.instance.gameStatus);
-        Assert.Equal(2, scores.headshots);
     }
 
     [Fact]
-    public void G3_BodyHitReactsThenTheKillScoresDissolvesAndDestroys()
+    public void G3_BodyHitReactsThenTheKillScoresDissolvesAndHides()
     {
         StartLevel();
         var zombie = Zombie(0);
@@ -215,8 +210,10 @@ public class LevelTests
         Assert.NotNull(GameObject.Find("BloodDecal(Clone)"));
         EngineHost.Run(2);
         Assert.True(zombie.transform.GetChild(1).GetComponent<Renderer>().material.GetFloat("_DissolvePower") < 0.65f);
-        EngineHost.Run(6);
-        Assert.True(zombie == null);
+        for (int frame = 0; frame < 60 * 6 && zombie.activeSelf; frame++)
+            EngineHost.Step();
+        Assert.False(zombie.activeSelf);
+        Assert.True(zombie != null);
     }
 
     [Fact]
@@ -232,80 +229,97 @@ public class LevelTests
     }
 
     [Fact]
-    public void G4_ZombiesChaseInRangeAttackAndDamageThePlayer()
+    public void G4_ZombiesChaseInRangeAttackAndDamageThePlayerTheCrawlerByItsClip()
     {
-        Harness.Start(Scenes.Level1);
+        Harness.Start(Scenes.Level4);
         var level = Harness.One<LevelControl>();
-        Zombie(3).GetComponent<ZombieAI>().activationDistance = 5;
-        var zombie = Zombie(1);
+        GameObject zombie = Zombie(0), crawler = Zombie(1);
         var start = zombie.transform.position;
         EngineHost.Run(1);
         Assert.True(Vector3.Distance(zombie.transform.position, start) > 0.9f);
-        Assert.Equal(12, Zombie(3).transform.position.z, 3);
         Assert.Equal(0.3f, zombie.GetComponent<Animator>().GetFloat("Walk"));
-        EngineHost.Run(12);
-        Assert.Equal(0.3f, zombie.GetComponent<Animator>().GetFloat("Attack"));
-        Assert.True(zombie.GetComponent<ZombieAI>().isChasing());
+        Assert.Equal(0.3f, crawler.GetComponent<Animator>().GetFloat("Crawl"));
+        EngineHost.Run(11);
+        foreach (var attacker in new[] { zombie, crawler })
+        {
+            Assert.Equal(0.3f, attacker.GetComponent<Animator>().GetFloat("Attack"));
+            Assert.True(attacker.GetComponent<ZombieAI>().isChasing());
+        }
         Assert.True(level.fpsp.hitPoints < 100);
         Assert.Equal(RigidbodyConstraints.FreezeAll, level.fpsp.GetComponent<Rigidbody>().constraints);
 
+        // The crawler's attack clip calls crawlerzombieattack, which lets its damage in 3.5 s later.
+        var crawlerDamage = typeof(ZombieAI).GetField("iscrawlerzombieattack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True((bool)crawlerDamage.GetValue(crawler.GetComponent<ZombieAI>()));
+
         // A deactivated zombie stands still, far from the player.
-        var ai = Zombie(2).GetComponent<ZombieAI>();
-        Zombie(2).transform.position = new Vector3(0, 0, 40);
+        var ai = zombie.GetComponent<ZombieAI>();
+        zombie.transform.position = new Vector3(0, 0, 40);
         ai.Deactivate();
         EngineHost.Run(2);
-        Assert.Equal(40, Zombie(2).transform.position.z, 3);
+        Assert.Equal(40, zombie.transform.position.z, 3);
         ai.Activate();
         EngineHost.Run(1);
-        Assert.True(Zombie(2).transform.position.z < 39.5f);
+        Assert.True(zombie.transform.position.z < 39.5f);
     }
 
     [Fact]
-    public void G4_ResetBringsAZombieBackGhostlyAndIdle()
+    public void G4_GroundLayingAndDeadBodyZombiesWakeWhenThePlayerComesNear()
     {
-        StartLevel();
-        var zombie = Zombie(0);
-        var ai = zombie.GetComponent<ZombieAI>();
-        var damage = zombie.GetComponent<CharacterDamage>();
-        zombie.SetActive(false);
-        damage.hitPoints = 0;
-        ai.activationDistance = 1;
-        ai.Reset();
-        Assert.True(zombie.activeSelf);
-        Assert.Equal(0f, zombie.GetComponent<Animator>().speed);
-        EngineHost.Run(0.2f);
-        Assert.Equal(100, damage.hitPoints);
-        Assert.Equal(0.65f, damage.dissolveAmount);
-        Assert.Equal(1f, zombie.GetComponent<Animator>().speed);
-        Assert.Equal(0.1f, zombie.GetComponent<Animator>().GetFloat("Walk"));
-        Assert.True(ai.amIActive);
+        Harness.Start(Scenes.Level4);
+        GameObject laying = Zombie(2), deadBody = Zombie(3);
+        EngineHost.Run(1);
+        Assert.False(laying.GetComponent<Animator>().enabled);
+        Assert.Equal(12, laying.transform.position.z, 3);
+        Assert.NotNull(deadBody.GetComponent<Rigidbody>());
+        GameObject.Find("Player").transform.position = new Vector3(4, 0, 8);
+        EngineHost.Step();
+        Assert.True(laying.GetComponent<Animator>().enabled);
+        Assert.True(laying.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+        Assert.Null(deadBody.GetComponent<Rigidbody>());
+        EngineHost.Run(1);
+        Assert.True(laying.transform.position.z < 11.5f && deadBody.transform.position.z < 11.5f);
     }
 
     [Fact]
-    public void G5_ControlUnitRefillsInactiveZombiesAndActivatesSome()
+    public void G5_ControlUnitTopsTheHordeUpWakesReservesAndBringsKilledZombiesBack()
     {
         Harness.Start(Scenes.Level1);
-        var zombies = Enumerable.Range(0, 4).Select(Zombie).ToArray();
-        foreach (var z in zombies)
-            z.GetComponent<ZombieAI>().amIActive = false;
-        zombies[2].SetActive(false);
-        zombies[3].SetActive(false);
-        var deadBody = zombies[0].GetComponent<hideDeadBody>().deadbody;
+        var reserve = Harness.One<LevelControl>().zombiesObject.transform.GetChild(0).gameObject;
+        var reserveAI = reserve.GetComponent<ZombieAI>();
+        Assert.False(reserve.activeSelf);
+
+        // Topped up through Reset: it fades in ghostly and frozen, then idles out of the player's range.
         EngineHost.Step();
-        Assert.True(zombies[2].activeSelf && zombies[3].activeSelf);
+        Assert.True(reserve.activeSelf);
+        Assert.Equal(0f, reserve.GetComponent<Animator>().speed);
         EngineHost.Run(0.2f);
-        Assert.True(zombies[3].GetComponent<ZombieAI>().amIActive);
-        Assert.False(zombies[0].GetComponent<ZombieAI>().amIActive);
+        Assert.Equal(100, reserve.GetComponent<CharacterDamage>().hitPoints);
+        Assert.Equal(0.65f, reserve.GetComponent<CharacterDamage>().dissolveAmount);
+        Assert.Equal(1f, reserve.GetComponent<Animator>().speed);
+        Assert.Equal(0.1f, reserve.GetComponent<Animator>().GetFloat("Walk"));
+        Assert.True(reserveAI.amIActive);
+        Assert.False(reserveAI.isChasing());
 
-        // With two chasing and three wanted, the unit wakes zombies after five seconds.
-        EngineHost.Run(4.9f);
-        Assert.True(zombies[0].GetComponent<ZombieAI>().amIActive);
-        Assert.Equal(500, zombies[1].GetComponent<ZombieAI>().activationDistance);
-        Assert.Equal(100, zombies[2].GetComponent<ZombieAI>().activationDistance);
-
-        Shoot(zombies[0], 200);
+        // Two killed hide once dissolved; then fewer than three chase, so the unit wakes the
+        // reserves and brings the killed back: reset, faded in, hittable again.
+        var damage = Zombie(0).GetComponent<CharacterDamage>();
+        var deadBody = Zombie(0).GetComponent<hideDeadBody>().deadbody;
+        Shoot(Zombie(0), 200);
+        Shoot(Zombie(1), 200);
         EngineHost.Step();
         Assert.False(deadBody.activeSelf);
+        EngineHost.Run(8.5f);
+        Assert.Equal(500, reserveAI.activationDistance);
+        Assert.True(reserveAI.isChasing());
+        Assert.True(damage.gameObject.activeSelf);
+        Assert.Equal(100, damage.hitPoints);
+        Assert.Equal(0.65f, damage.dissolveAmount);
+        Assert.True(damage.GetComponent<ZombieAI>().amIActive);
+        ShootHead(damage.gameObject);
+        Assert.Equal(3, LevelControl.instance.GetComponent<GameScores>().kills);
+        Assert.Empty(Harness.Errors());
+
         LevelControl.instance.GameStatusChange(GameStatus.Failed);
         EngineHost.Step();
         Assert.Null(GameObject.Find("Zombies"));
@@ -314,12 +328,10 @@ public class LevelTests
     [Fact]
     public void G5_ZombiesActivationReleasesTheZombieOfTheKillCount()
     {
-        StartLevel(zombies: false).zombiesObject.SetActive(true);
-        var waiting = new[] { Scenes.Obj("Wave0", active: false), Scenes.Obj("Wave1", active: false) };
-        var activation = Scenes.Obj("Activation").AddComponent<ZombiesActivation>();
-        activation.zombiesToBeActivated = waiting;
+        Harness.Start(Scenes.Level2);
+        var waiting = Harness.One<ZombiesActivation>().zombiesToBeActivated;
         EngineHost.Run(0.1f);
-        Assert.False(waiting[0].activeSelf);
+        Assert.DoesNotContain(waiting, w => w.activeSelf);
         Shoot(Zombie(0), 200);
         EngineHost.Step();
         Assert.True(waiting[0].activeSelf);
@@ -327,9 +339,9 @@ public class LevelTests
     }
 
     [Fact]
-    public void G6_PlayerKilledByZombiesEndsInFailed()
+    public void G6_PlayerKilledByZombiesEndsInFailedAndTheDeathCamera()
     {
-        var level = StartLevel();
+        var level = StartLevel(Scenes.Level2);
         var health = level.GetComponent<PlayerGUIControls>();
         for (int frame = 0; frame < 60 * 60 && level.gameStatus != GameStatus.Failed; frame++)
             EngineHost.Step();
@@ -340,7 +352,7 @@ public class LevelTests
         Assert.Equal(0, health.health[0].value);
         Assert.False(health.enabled);
 
-        level.camObject.SendMessage("Ended");
+        EngineHost.Run(2.1f);
         Assert.True(Camera.main.GetComponent<MotionBlur>().extraBlur);
         Assert.False(level.camObject.GetComponent<Animator>().enabled);
         Assert.Equal(GameStatus.Failed, level.gameStatus);
@@ -350,7 +362,6 @@ public class LevelTests
     public void G6_InfiniteHealthRefillsEverySecond()
     {
         var level = StartLevel(zombies: false);
-        Scenes.Obj("Cheat").AddComponent<InfiniteHealth>();
         level.fpsp.ApplyDamage(30);
         EngineHost.Run(1.05f);
         Assert.Equal(200, level.fpsp.hitPoints);

@@ -7,7 +7,7 @@ public class CharacterDamage : MonoBehaviour {
 	private bool isdeathzombie = true; //To differentiate death and crawler zombies
 	[HideInInspector] 
 	public float dissolveAmount = 0.65f; //When your zombie will die this value will substract 
-										 //and destroy object after dissolving
+										 //and hide object after dissolving
 	public GameObject bloodOnGround; //Blood Decal to underliying surface
 	public GameObject ScorePlus; // zombie scores
 	public AudioClip dieSound; //Dying sound of the zombie
@@ -81,7 +81,6 @@ public class CharacterDamage : MonoBehaviour {
 			CancelInvoke("DissolveAndDestroy");
 			//Hide current zombie
 			gameObject.SetActive(false);
-			Destroy(gameObject);
 		}
 	}
 

@@ -304,9 +304,9 @@ public class ZombieAI : MonoBehaviour
 
     public void Reset()
     {
+        gameObject.SetActive(true);
         GetComponent<CharacterDamage>().hitPoints = hitpoints;
         dissolveAmount = 0;
-        gameObject.SetActive(true);
         // The animation is frozen during the fade-in; GhostlyReappearance restores the speed to 1
         // when it finishes.
         animator.speed = 0f;
