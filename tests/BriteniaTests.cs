@@ -173,6 +173,12 @@ public class BriteniaTests
         var batch = Assert.Single(Native.UnityInterface.PerformanceData);
         Assert.Equal(60, batch.Length);
         Assert.Equal(1 / 30f, batch[59], 4);
+
+        // Each batch's array is a JNI local reference, deleted once submitted.
+        int references = EngineHost.JavaLocalReferences;
+        EngineHost.Run(2);
+        Assert.Equal(3, Native.UnityInterface.PerformanceData.Count);
+        Assert.Equal(references, EngineHost.JavaLocalReferences);
     }
 
     [Fact]

@@ -198,7 +198,7 @@ namespace Britenia
                 AndroidJavaObject resultObject = _adsObject.Call<AndroidJavaObject>("ConsumeLastAdViewResultAsBinary");
 
                 // A zero raw handle means the Java call returned null.
-                if (resultObject.GetRawObject().ToInt32() == 0)
+                if (resultObject.GetRawObject() == IntPtr.Zero)
                 {
                     return new AdViewResult(false);
                 }

@@ -78,7 +78,7 @@ namespace Britenia
             // call.
             _gameThread = GameObjectUtilties.CreateObjectWithBehaviour<Utilities.GameThread>("BriteniaSDK");
 
-            _sdkClass.CallStatic("Init", appID.ToLower(), _initCallbackListener, GetUnityActivity());
+            _sdkClass.CallStatic("Init", appID.ToLowerInvariant(), _initCallbackListener, GetUnityActivity());
             _hmdTracker = new HMDRemoval(_gameThread);
             _performanceTrackerf = new PerformanceTracker(_gameThread);
         }

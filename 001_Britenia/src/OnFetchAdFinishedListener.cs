@@ -38,7 +38,7 @@ namespace Britenia
         /// </summary>
         void InternalOnFetchAdComplete(AndroidJavaObject arrayObject)
         {
-            if (arrayObject.GetRawObject().ToInt32() == 0)
+            if (arrayObject.GetRawObject() == IntPtr.Zero)
             {
                 if (_callback != null)
                     _callback(new Ad[] { }, _placementID);

@@ -1,5 +1,6 @@
 // Stand-in for the engine's (Unity's) Java bridge on an Android host. "a/b/C" resolves to the C#
 // class a.b.C of this assembly; calls go by reflection, and raw JNI handles come from a table.
+// The device is 64-bit: handles lie beyond the 32-bit range, as a 64-bit runtime's references do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<IntPtr, object> byHandle = new Dictionary<IntPtr, object>();
         static readonly Dictionary<object, IntPtr> byObject = new Dictionary<object, IntPtr>(ReferenceEqualityComparer.Instance);
+        internal static readonly HashSet<IntPtr> locals = new HashSet<IntPtr>();
+        static long next = 0x7F00000000;
 
         internal static IntPtr Of(object o)
         {
@@ -18,7 +21,7 @@ namespace UnityEngine
                 return IntPtr.Zero;
             if (!byObject.TryGetValue(o, out var h))
             {
-                h = new IntPtr(byHandle.Count + 1);
+                h = new IntPtr(++next);
                 byHandle[h] = o;
                 byObject[o] = h;
             }
@@ -118,7 +121,14 @@ namespace UnityEngine
     public static class AndroidJNI
     {
         public static int AttachCurrentThread() => 0;
-        public static IntPtr ToFloatArray(float[] array) => JavaHandles.Of((float[])array.Clone());
+        public static IntPtr ToFloatArray(float[] array)
+        {
+            var h = JavaHandles.Of((float[])array.Clone());
+            JavaHandles.locals.Add(h);
+            return h;
+        }
+
+        public static void DeleteLocalRef(IntPtr obj) => JavaHandles.locals.Remove(obj);
 
         public static void CallStaticVoidMethod(IntPtr clazz, IntPtr methodID, jvalue[] args)
         {

@@ -15,6 +15,8 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         internal static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
         public static bool QuitRequested { get; internal set; }
+        /// <summary>JNI local references made on the device and not yet deleted.</summary>
+        public static int JavaLocalReferences => JavaHandles.locals.Count;
         /// <summary>Whether Debug output is printed as well as kept.</summary>
         public static bool Echo = true;
 

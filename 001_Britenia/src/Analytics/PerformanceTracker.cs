@@ -62,6 +62,8 @@ namespace Britenia.Analytics
             jvalues[1] = arrayLength;
 
             AndroidJNI.CallStaticVoidMethod(BriteniaSDK.UnityInterfaceClass.GetRawClass(), _submitDataMethodID, jvalues);
+            // The array is a local reference; nothing frees it on the game thread, so it is deleted here.
+            AndroidJNI.DeleteLocalRef(submitArray.l);
             // Cleared after submitting so the next batch starts empty.
             _frameTimes.Clear();
         }
