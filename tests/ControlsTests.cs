@@ -44,6 +44,10 @@ public class ControlsTests
         EngineHost.SetAxis("3rd axis", 0.3f);
         EngineHost.Step();
         Assert.Equal(0.3f, walker.inputX, 4);
+        // While the civilian zombies attack, the player is held with a gamepad too.
+        ZombieAI.iscivilianzombieAttackStart = true;
+        EngineHost.Step();
+        Assert.Equal(0, walker.inputX);
 
         walker = StartLevel(Scenes.Level1 + 1, ("playwithgamepad", 1), ("playwithgamepadandgyro", 1));
         EngineHost.SetJoystickNames("Pad");

@@ -187,6 +187,9 @@ public class GuidanceTests
         EngineHost.Run(1.2f);
         Assert.Equal("", message.text);
         Assert.Equal(Quaternion.identity, camera.rotation);
+        camera.GetComponent<jerk>().AddJerk();
+        EngineHost.Step();
+        Assert.NotEqual(0, camera.localRotation.z, 3);
 
         Harness.Start(Scenes.Level1);
         EngineHost.Step();
@@ -229,7 +232,11 @@ public class GuidanceTests
         Assert.True(canvas.eulerAngles.y > 10);
 
         var bar = GameObject.Find("guiBar").transform;
-        Assert.True(Quaternion.Angle(bar.rotation, Quaternion.LookRotation(Camera.main.transform.position - bar.position)) < 1);
+        bool FacesTheCamera() => Quaternion.Angle(bar.rotation, Quaternion.LookRotation(Camera.main.transform.position - bar.position)) < 1;
+        Assert.True(FacesTheCamera());
+        bar.localPosition = new Vector3(1, 1.5f, 2);
+        EngineHost.Step();
+        Assert.True(FacesTheCamera());
         var shadow = GameObject.Find("Shadow");
         Assert.Equal(shadow.transform.parent.position.x, shadow.transform.position.x, 3);
         Assert.Equal(755, Camera.main.farClipPlane);
@@ -253,18 +260,23 @@ public class GuidanceTests
                 }
             }
             int Steps() => int.Parse(text.text.Split(' ')[1]);
-            Feed(1, 1, 1, 1, 1);
+            // At rest the slow average follows gravity at 0.2 a second of game time, and has
+            // settled after 30 s.
+            Feed(Enumerable.Repeat(1f, 25).ToArray());
+            Assert.Equal(1 - System.Math.Exp(-1), gyroSteps.avgAcc, 2);
+            Feed(Enumerable.Repeat(1f, 125).ToArray());
             int before = Steps(), gyroBefore = gyroSteps.steps;
-            Feed(3.1f, 1, 1, 3.1f, 1, 1);
-            Assert.Equal(before + 2, Steps());
+            // A light step passes the gyro's lower threshold alone, a firm one both.
+            Feed(1.3f, 1, 1, 2.4f, 1, 1);
+            Assert.Equal(before + 1, Steps());
             Assert.Equal(gyroBefore + 2, gyroSteps.steps);
 
             // Small wobbles count nothing.
             Feed(1, 1.05f, 1, 1.05f, 1);
-            Assert.Equal(before + 2, Steps());
+            Assert.Equal(before + 1, Steps());
             Assert.Equal(gyroBefore + 2, gyroSteps.steps);
         }
-        EngineHost.Run(56);
+        EngineHost.Run(31);
         Assert.Equal(1, PlayerPrefs.GetInt("isGameOver"));
     }
 

@@ -199,6 +199,7 @@ public class LevelTests
 
         Shoot(zombie, 40);
         ShootHead(zombie);
+        var deadAt = zombie.transform.position;
         Assert.Equal(0.3f, animator.GetFloat("HeadshotDeath"));
         Assert.Equal(0, CharacterDamage.counterzombieDeath);
         Assert.Equal(new[] { "+30" }, GameObject.FindObjectsOfType<Text>().Where(t => t.name == "scoreText").Select(t => t.text));
@@ -209,6 +210,8 @@ public class LevelTests
         Assert.False(zombie.GetComponent<CapsuleCollider>().enabled);
         Assert.NotNull(GameObject.Find("BloodDecal(Clone)"));
         EngineHost.Run(2);
+        // The body hit's pending recovery does not set the dead zombie chasing.
+        Assert.Equal(deadAt, zombie.transform.position);
         Assert.True(zombie.transform.GetChild(1).GetComponent<Renderer>().material.GetFloat("_DissolvePower") < 0.65f);
         for (int frame = 0; frame < 60 * 6 && zombie.activeSelf; frame++)
             EngineHost.Step();

@@ -249,6 +249,11 @@ public class MenuTests
         EngineHost.Step();
         Assert.True(dialog.jsConnectionStatus);
         Assert.Equal("Gamepad : Connected!", dialog.gamepad_status.text);
+        // An unplugged pad leaves an empty name in the list.
+        EngineHost.SetJoystickNames("");
+        EngineHost.Step();
+        Assert.Equal("Gamepad : Disonnected!", dialog.gamepad_status.text);
+        Assert.False(PlayerControlsSwitch.isGamePadStatus);
         dialog.gamepadOKbtn();
         EngineHost.Step();
         Assert.Equal("Demo", Application.loadedLevelName);
@@ -263,6 +268,13 @@ public class MenuTests
         Assert.Equal(0, InterstitialAd.Shows);
         EngineHost.Run(0.2f);
         Assert.Equal(1, InterstitialAd.Shows);
+
+        // Back in the menu, a new interstitial loads for the next button.
+        Application.LoadLevel(Scenes.Menu);
+        EngineHost.Step();
+        Harness.One<MainMenu>().BtnController("Play");
+        EngineHost.Run(2.1f);
+        Assert.Equal(2, InterstitialAd.Shows);
     }
 
     [Fact]

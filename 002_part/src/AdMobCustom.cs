@@ -46,6 +46,7 @@ public class AdMobCustom : MonoBehaviour {
 			if(showAdmobInterstitial){
 				showAdmobInterstitial = false;
 				admobInterstitialLoaded = false;
+				admobInterstitialLoading = false;
 				admobInterstitial.Show();
 			}else{
 				admobInterstitialLoaded = true;
@@ -61,6 +62,7 @@ public class AdMobCustom : MonoBehaviour {
 		if (admobInterstitialLoaded) {
 			showAdmobInterstitial = false;
 			admobInterstitialLoaded = false;
+			admobInterstitialLoading = false;
 			admobInterstitial.Show();
 		} else {
 			showAdmobInterstitial = true;

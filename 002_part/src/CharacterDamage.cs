@@ -151,6 +151,8 @@ public class CharacterDamage : MonoBehaviour {
 			if (!zombieAI.isCrawler) {
 				animator.SetFloat ("HeadshotDeath", 0.3f);
 			}
+			// Drops the pending ResetZombieAtferHit so a dead zombie is not reactivated.
+			CancelInvoke ();
 			Detonate ();
 		}
 		gameScores.Headshot ();

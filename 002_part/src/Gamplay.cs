@@ -15,14 +15,13 @@ public class Gamplay : MonoBehaviour {
 	void Update () {
 		time = time - Time.deltaTime;
 		timetxt.text = time.ToString ();
-		// This runs every frame once time reaches one second, so isGameOver is written again each
-		// frame.
-		if ( time <= 1.0f ) {
+		// Once, in the frame the countdown reaches one second.
+		if ( time <= 1.0f && time + Time.deltaTime > 1.0f ) {
 			StartCoroutine (Wait ());
-			PlayerPrefs.SetInt ("isGameOver", 1);
 		}
 	}
 	IEnumerator Wait(){
 		yield return new WaitForSeconds (3.50f);
+		PlayerPrefs.SetInt ("isGameOver", 1);
 	}
 }

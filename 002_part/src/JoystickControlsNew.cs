@@ -33,7 +33,7 @@ public class JoystickControlsNew : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("GamePadActive") == 1 || Application.loadedLevel == 7) {
 
 
-			if (LevelControl.instance.gameStatus != GameStatus.Clear && LevelControl.instance.gameStatus != GameStatus.Failed && LevelControl.instance.gameStatus != GameStatus.Pause) {
+			if (!ZombieAI.iscivilianzombieAttackStart && LevelControl.instance.gameStatus != GameStatus.Clear && LevelControl.instance.gameStatus != GameStatus.Failed && LevelControl.instance.gameStatus != GameStatus.Pause) {
 			
 				// GamePadControls adds to the inputs, so they must start from zero each frame.
 				ResetControlValues ();
@@ -97,10 +97,8 @@ public class JoystickControlsNew : MonoBehaviour {
 				// Gyro mode: the stick drives look at ten times the axis, e.g. 0.5 gives 5.
 				SmoothMouseLook.instance.xRot = xRotAxis * 10;
 			} else {
-				player.inputX += -xRotAxis;
-				// Without gyro this negates the left stick's share too: left 0.5, right 0.2 gives
-				// -0.3.
-				player.inputX = player.inputX * -1;
+				// Without gyro the right stick adds to the left stick's share.
+				player.inputX += xRotAxis;
 			}
 		} else {
 			if(PlayerPrefs.GetInt ("playwithgamepadandgyro") == 1){
@@ -114,8 +112,7 @@ public class JoystickControlsNew : MonoBehaviour {
 			if(PlayerPrefs.GetInt ("playwithgamepadandgyro") == 1){
 				SmoothMouseLook.instance.yRot = yRotAxis * 10;
 			} else {
-				player.inputY += yRotAxis;
-				player.inputY = player.inputY * -1;
+				player.inputY += -yRotAxis;
 			}
 		} else {
 			if(PlayerPrefs.GetInt ("playwithgamepadandgyro") == 1){

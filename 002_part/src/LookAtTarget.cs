@@ -6,10 +6,10 @@ public class LookAtTarget : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Faces the target, then zeroes the rotation's z component to reduce roll.
+		// Faces the target, then zeroes the roll angle.
 		transform.LookAt(target);
 		Quaternion rotation = transform.rotation;
-		rotation.z = 0;
+		rotation = Quaternion.Euler(rotation.eulerAngles.x, rotation.eulerAngles.y, 0);
 		transform.rotation = rotation;
 
 		

@@ -357,7 +357,7 @@ public class MenuGUIEvents : MonoBehaviour {
 	// --------------------------------------------------------------- GUI Button Control
 	
 	public void levelButton_Click(int LoadLevel) {
-		// The objective dialog's button index is zero-based and the build index is one higher. A
+		// The button index is the level's number, from 1, and the build index is one higher. A
 		// level is playable up to two beyond the cleared count, e.g. 3 cleared allows build index
 		// 5 (button 4).
 		LevelToBeLoaded = LoadLevel + 1;

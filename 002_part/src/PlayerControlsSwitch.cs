@@ -29,7 +29,7 @@ public class PlayerControlsSwitch : MonoBehaviour
 		instance = this;
         if(is_gamePad_dialogue)
         {
-            if(Input.GetJoystickNames().Length>0)
+            if(Array.Exists(Input.GetJoystickNames(), name => name != string.Empty))
             {
                 if(gamepad_dialogueConnected)
                 {
@@ -67,7 +67,7 @@ public class PlayerControlsSwitch : MonoBehaviour
             lastJsConnectionStatus = jsConnectionStatus;
         } 
 
-        if(Input.GetJoystickNames().Length>0)
+        if(jsConnectionStatus)
         {
             isGamePadStatus=true; 
             PlayerPrefs.GetInt("GamePadActive",1);

@@ -59,9 +59,6 @@ public class gsensordetection : MonoBehaviour {
 			if ( delta < loLim )
 				stateH = false;
 		}
-		// avgAcc is overwritten with curAcc every call, so delta measures change between calls
-		// rather than against a long-term average.
-		avgAcc = curAcc;
 		return steps;
 	}
 }

@@ -40,7 +40,6 @@ public class gyro : MonoBehaviour
 			if ( delta < loLim )
 				stateH = false;
 		}
-		avgAcc = curAcc;
 		return steps;
 
 	}
@@ -57,9 +56,7 @@ public class gyro : MonoBehaviour
 
 	// Update is called once per frame
 	void Update () {
-		// stepDetector runs in both Update and FixedUpdate, so the filters are advanced more than
-		// once per frame.
-		stepDetector ();
+		// Steps are counted in FixedUpdate alone, so the filters advance once per fixed step.
 	}
 
 	#region Public fields

@@ -41,12 +41,13 @@ public class jerk : MonoBehaviour {
 			
 			angle = Mathf.Clamp(angle, -maxRot, maxRot);
 			// Rotate applies the angle incrementally on every frame rather than setting it, and
-			// the rotation is snapped back to identity when the shake ends.
+			// the rotation is snapped back to identity when the shake ends, ready for the next one.
 			transform.Rotate(new Vector3(0,0,angle));
 		}
 		else if(jerkNow) {
 			transform.rotation = Quaternion.identity;
 			jerkNow = false;
+			jerkcount = 0f;
 		}
 	}
 
