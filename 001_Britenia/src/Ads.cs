@@ -134,7 +134,7 @@ namespace Britenia
                         if (!IsLeavingForAd)
                         {
                             IsLeavingForAd = true;
-                            var newActivity = BriteniaActivity.StartActivity(adDisplayMode);
+                            BriteniaActivity.StartActivity(adDisplayMode);
                         }
                     });
                 }

@@ -36,7 +36,7 @@ namespace Britenia
         private static SDKInitCallbackListener _initCallbackListener;
 
         private static HMDRemoval _hmdTracker;
-        private static PerformanceTracker _performanceTrackerf;
+        private static PerformanceTracker _performanceTracker;
 
         /// <summary>
         /// Off Android the Java classes are never created, so public members check the platform
@@ -80,7 +80,7 @@ namespace Britenia
 
             _sdkClass.CallStatic("Init", appID.ToLowerInvariant(), _initCallbackListener, GetUnityActivity());
             _hmdTracker = new HMDRemoval(_gameThread);
-            _performanceTrackerf = new PerformanceTracker(_gameThread);
+            _performanceTracker = new PerformanceTracker(_gameThread);
         }
 
         /// <summary>
@@ -129,8 +129,7 @@ namespace Britenia
         internal static AndroidJavaObject GetUnityActivity()
         {
             AndroidJavaClass jc = new AndroidJavaClass("com/unity3d/player/UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            return jo;
+            return jc.GetStatic<AndroidJavaObject>("currentActivity");
         }
     }
 }
