@@ -26,7 +26,7 @@ public class FollowTransformUI : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		transform.position = Vector3.Lerp (transform.position,
-		                                  patterniozedPosition (targetTransform.position, transform.position, positionCopyVector), // change 1 to change postion
+		                                  patternizedPosition (targetTransform.position, transform.position, positionCopyVector), // change 1 to change postion
 		                                  Time.deltaTime * 10);
 		
 		currentAngle = Quaternion.Angle (transform.rotation, targetTransform.rotation);
@@ -47,7 +47,7 @@ public class FollowTransformUI : MonoBehaviour {
 	/// <summary>
 	/// Per axis, a pattern of 1 takes vec1's coordinate and 0 keeps vec2's.
 	/// </summary>
-	private Vector3 patterniozedPosition (Vector3 vec1, Vector3 vec2, Vector3 pattern) {
+	private Vector3 patternizedPosition (Vector3 vec1, Vector3 vec2, Vector3 pattern) {
 		Vector3 vec = new Vector3(vec1.x*pattern.x, vec1.y*pattern.y, vec1.z*pattern.z);
 		Vector3 invOne = new Vector3 (1.0f - pattern.x, 1.0f - pattern.y, 1.0f - pattern.z);
 		Vector3 inverse = new Vector3(vec2.x*invOne.x, vec2.y*invOne.y, vec2.z*invOne.z);

@@ -83,7 +83,7 @@ public class GuidelinesArrowsHandlinglv5 : MonoBehaviour {
 		lift.GetComponent<liftController>().enabled=true;
 		elevator2nd.SetActive(true);
 		Invoke("frstfloor",14f);
-		Invoke("doorclose",28f);
+		Invoke("dooropen",28f);
 		Invoke("liftmovingSndStop",28f);
 	}
 
@@ -96,7 +96,7 @@ public class GuidelinesArrowsHandlinglv5 : MonoBehaviour {
 			GetComponent<AudioSource>().PlayOneShot(liftbell, 2f);
 		}
 	}
-	void doorclose(){
+	void dooropen(){
 		// This sets isDoorClose false, the same state set when the lift is first called.
 		liftDoorA.GetComponent<Animator>().SetBool("isDoorClose",false);
 		liftDoorB.GetComponent<Animator>().SetBool("isDoorClose",false);

@@ -12,7 +12,7 @@ public class JoystickControlsNew : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		pw = Camera.main.transform.parent.transform.parent.GetComponentInChildren<PlayerWeapons>();
+		pw = Camera.main.transform.parent.parent.GetComponentInChildren<PlayerWeapons>();
 		// The flag is static, so it is cleared at scene start.
 		ZombieAI.iscivilianzombieAttackStart = false;
 

@@ -83,7 +83,7 @@ public class LevelControl : MonoBehaviour {
 
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		gameStatus = GameStatus.Playing;
-		PlayerWeaponsComponent = Camera.main.transform.parent.transform.parent.GetComponentInChildren<PlayerWeapons> ();
+		PlayerWeaponsComponent = Camera.main.transform.parent.parent.GetComponentInChildren<PlayerWeapons> ();
 		levelSlider = levelSliderObj.transform.GetChild(0).GetComponent<Slider> ();
 		levelSlider1 = levelSliderObj1.transform.GetChild(1).GetComponent<Slider> ();
 		levelSliderPause = levelSliderObjPause.transform.GetChild (0).GetComponent<Slider> ();
@@ -107,15 +107,15 @@ public class LevelControl : MonoBehaviour {
 
 		// Levelnum records which level scene is loaded; loadLevel later picks the next scene from
 		// it. Other scene names leave the previous value in place.
-		if (Application.loadedLevelName.ToString().Equals ("level1New")) {
+		if (Application.loadedLevelName.Equals ("level1New")) {
 			PlayerPrefs.SetInt ("Levelnum", 1);
-		} else if (Application.loadedLevelName.ToString().Equals ("level2new")) {
+		} else if (Application.loadedLevelName.Equals ("level2new")) {
 			PlayerPrefs.SetInt ("Levelnum", 2);
-		} else if (Application.loadedLevelName.ToString().Equals ("level3new")) {
+		} else if (Application.loadedLevelName.Equals ("level3new")) {
 			PlayerPrefs.SetInt ("Levelnum", 3);
-		} else if (Application.loadedLevelName.ToString().Equals ("level4new")) {
+		} else if (Application.loadedLevelName.Equals ("level4new")) {
 			PlayerPrefs.SetInt ("Levelnum", 4);
-		} else if (Application.loadedLevelName.ToString().Equals ("level5new")) {
+		} else if (Application.loadedLevelName.Equals ("level5new")) {
 			PlayerPrefs.SetInt ("Levelnum", 5);
 		}
 

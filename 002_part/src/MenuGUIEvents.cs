@@ -56,9 +56,9 @@ public class MenuGUIEvents : MonoBehaviour {
 
         boolgamepadstatus = false;
         namejoystick = Input.GetJoystickNames ();
-        // -1 keeps the screen awake while the menu is open; quitYesButton_Click restores -2 before
-        // quitting.
-        Screen.sleepTimeout = -1;
+        // The screen stays awake while the menu is open; quitYesButton_Click restores the system
+        // setting before quitting.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Normalises "GamePadOn" to exactly "True" or "False"; a missing key becomes "True".
         if(PlayerPrefs.GetString("GamePadOn")=="False")
         {
@@ -374,7 +374,7 @@ public class MenuGUIEvents : MonoBehaviour {
 	}
 
 	public void quitYesButton_Click() {
-		Screen.sleepTimeout = -2;
+		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		Application.Quit();
 	}
 

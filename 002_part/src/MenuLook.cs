@@ -16,11 +16,11 @@ public class MenuLook : MonoBehaviour {
 			positionX = ClampAngle (positionX, minimumX, maximumX);
 			// Lerp with t = 1 returns positionX, so this adds positionX to the running offset.
 			newPos = newPos + Mathf.Lerp (0, positionX, 1);
-			Vector3 go = originalposition;
+			Vector3 savedPosition = originalposition;
 			originalposition.x = originalposition.x + newPos;
 
 			transform.localPosition = (originalposition);
-			originalposition = go;
+			originalposition = savedPosition;
 			if (autoLookForward) {
 				// The step per frame is tiny, e.g. sensitivity 1 at 60 fps gives about 0.000033.
 				positionX -= (0.1f * sensitivityX * Time.deltaTime) / 50;

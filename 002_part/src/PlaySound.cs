@@ -9,7 +9,7 @@ public class PlaySound : MonoBehaviour {
 	public AudioClip buttonClickSound;
 	
 	void Start(){
-		audioEffect = (gameObject.transform).gameObject.GetComponent<AudioSource>();
+		audioEffect = GetComponent<AudioSource>();
 		BgMusicCheck();
 	}
 	public static void PlayEffect(AudioSource audioSrc, AudioClip clip, float volume = 1){
@@ -44,6 +44,6 @@ public class PlaySound : MonoBehaviour {
 	public void PlayButtonSound (){
 		//Plays the Click button effect only useful for non-gui game.
 		if(MyAudioSettings.soundEffects == 1) //Sound Effect ON
-			AudioSource.PlayClipAtPoint(buttonClickSound, transform.position, (float)MyAudioSettings.soundEffects);
+			AudioSource.PlayClipAtPoint(buttonClickSound, transform.position, MyAudioSettings.soundEffects);
 	}
 }
